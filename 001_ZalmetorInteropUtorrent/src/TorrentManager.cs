@@ -68,8 +68,8 @@ namespace Zalmetor.Interop.Utorrent
         }
 
         /// <summary>
-        /// Returns an empty string when the enum value carries no ActionCommandAttribute, as with
-        /// AddFile; callers treat empty as "send nothing".
+        /// Returns an empty string when the enum value carries no ActionCommandAttribute; callers
+        /// treat empty as "send nothing".
         /// </summary>
         private static string GetActionString(Implementation.Action action, params string[] parameters)
         {
@@ -95,8 +95,8 @@ namespace Zalmetor.Interop.Utorrent
         private string ExecuteFileUpload(Implementation.Action action, System.IO.FileInfo file, string fieldName)
         {
             string actionString = GetActionString(action);
-            // AddFile has no command attribute, so this path returns an empty string without
-            // sending anything.
+            // An action without a command attribute returns an empty string without sending
+            // anything.
             if (string.IsNullOrEmpty(actionString))
             {
                 return string.Empty;

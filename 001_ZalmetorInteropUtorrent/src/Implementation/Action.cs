@@ -6,25 +6,32 @@ namespace Zalmetor.Interop.Utorrent.Implementation
 
     /// <summary>
     /// Lets TypeDescriptor map each Action value to its ActionCommandAttribute for building request
-    /// strings.
+    /// strings. The converter turns each member into the query text of its ActionCommand attribute,
+    /// so a member without that attribute has no command.
     /// </summary>
     [TypeConverter(typeof (EnumFieldAttributeConverter<ActionCommandAttribute>))]
     internal enum Action
     {
-        [ActionCommand("?action=list")] List = 0,
+        [ActionCommand("?list=1")] List = 0,
         [ActionCommand("?action=add-url&s={0}")] AddUrl = 1,
+        /// <summary>
+        /// {0} follows the action name with no separator, so the substituted text must supply its
+        /// own leading '&amp;'.
+        /// </summary>
         [ActionCommand("?action=remove{0}")] Remove = 3,
         [ActionCommand("?action=start{0}")] Start = 4,
         [ActionCommand("?action=pause{0}")] Pause = 5,
         [ActionCommand("?action=stop{0}")] Stop = 6,
         [ActionCommand("?action=forcestart{0}")] ForceStart = 7,
         [ActionCommand("?action=setprops{0}&s=label&v={1}")] SetLabel = 8,
+        /// <summary>
+        /// Sends an empty v value in place of a label name.
+        /// </summary>
         [ActionCommand("?action=setprops{0}&s=label&v=")] ClearLabel = 9,
         /// <summary>
-        /// No command attribute, so GetActionString yields empty for it; it is only used to select
-        /// the upload path.
+        /// Sent as a multipart POST through the upload path rather than as a plain request.
         /// </summary>
-        AddFile = 255
+        [ActionCommand("?action=add-file")] AddFile = 255
     }
     #endregion
 }

@@ -16,7 +16,7 @@ namespace Zalmetor.Interop.Utorrent.JsonConverters
         {
             try
             {
-                return JavaScriptConvert.DeserializeObject<ReadOnlyTorrentCollection>(torrents, new TorrentsReader());
+                return JsonConvert.DeserializeObject<ReadOnlyTorrentCollection>(torrents, new TorrentsReader());
             }
             catch (Exception exc)
             {
@@ -99,14 +99,14 @@ namespace Zalmetor.Interop.Utorrent.JsonConverters
 
         #region Overrides of JsonConverter
 
-        public override object ReadJson(JsonReader reader, Type objectType)
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             return DeserializeRoot(reader);
         }
 
-        public override void WriteJson(JsonWriter writer, object value)
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            base.WriteJson(writer, value);
+            throw new NotSupportedException();
         }
 
         public override bool CanConvert(Type objectType)
