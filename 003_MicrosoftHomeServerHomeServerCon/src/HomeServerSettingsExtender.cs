@@ -51,12 +51,12 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.Utorrent
 
         public Bitmap TabImage
         {
-            get { return Zalmetor.HomeServer.ConsoleTab.Utorrent.Images.utorrent; }
+            get { return Zalmetor.HomeServer.Utorrent.Controls.Images.utorrent; }
         }
 
         public string TabText
         {
-            get { return Zalmetor.HomeServer.ConsoleTab.Utorrent.Text.Title; }
+            get { return Zalmetor.HomeServer.Utorrent.Controls.Text.Title; }
         }
     }
 }

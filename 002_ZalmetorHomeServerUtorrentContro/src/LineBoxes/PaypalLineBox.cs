@@ -16,7 +16,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.LineBoxes
         /// class with a default title.
         /// </summary>        
         public PaypalLineBox()
-            : this(Text.SettingsPaypalTitle)
+            : this(Zalmetor.HomeServer.Utorrent.Controls.Text.SettingsPaypalTitle)
         {
         }
 
