@@ -1,5 +1,6 @@
 // Stand-in for the Home Server Console's message box: a modal form with the image, the text and
 // the buttons asked for, returning the button pressed.
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -12,28 +13,29 @@ namespace Microsoft.HomeServer.Controls
             using (ConsoleSubForm box = new ConsoleSubForm())
             {
                 box.Text = caption;
-                box.AutoSize = true;
-                box.AutoSizeMode = AutoSizeMode.GrowAndShrink;
                 box.StartPosition = FormStartPosition.CenterScreen;
 
-                FlowLayoutPanel row = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Top, Padding = new Padding(8) };
-                row.Controls.Add(new PictureBox { Image = image, SizeMode = PictureBoxSizeMode.AutoSize });
-                row.Controls.Add(new Label { Text = text, AutoSize = true, MaximumSize = new Size(360, 0), Margin = new Padding(8) });
+                PictureBox picture = new PictureBox { Image = image, Location = new Point(12, 12), Size = new Size(32, 32) };
+                Label label = new Label { Text = text, Location = new Point(56, 12), MaximumSize = new Size(360, 0), AutoSize = true };
+                Size textSize = label.PreferredSize;
+                int top = Math.Max(44, 12 + textSize.Height) + 12;
 
-                FlowLayoutPanel buttonRow = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft };
-                DialogResult[] results = buttons == MessageBoxButtons.YesNo ? new[] { DialogResult.No, DialogResult.Yes }
-                    : buttons == MessageBoxButtons.OKCancel ? new[] { DialogResult.Cancel, DialogResult.OK }
+                DialogResult[] results = buttons == MessageBoxButtons.YesNo ? new[] { DialogResult.Yes, DialogResult.No }
+                    : buttons == MessageBoxButtons.OKCancel ? new[] { DialogResult.OK, DialogResult.Cancel }
                     : new[] { DialogResult.OK };
-                foreach (DialogResult result in results)
+                int width = Math.Max(56 + textSize.Width + 12, 12 + results.Length * 81);
+                box.ClientSize = new Size(width, top + 23 + 12);
+                for (int i = 0; i < results.Length; i++)
                 {
-                    QButton button = new QButton { Text = result.ToString(), DialogResult = result };
-                    buttonRow.Controls.Add(button);
-                    box.AcceptButton = button;
+                    QButton button = new QButton { Text = results[i].ToString(), DialogResult = results[i], Size = new Size(75, 23) };
+                    button.Location = new Point(width - (results.Length - i) * 81, top);
+                    box.Controls.Add(button);
                 }
-                box.CancelButton = (IButtonControl)buttonRow.Controls[0];
+                box.AcceptButton = (IButtonControl)box.Controls[0];
+                box.CancelButton = (IButtonControl)box.Controls[results.Length - 1];
 
-                box.Controls.Add(row);
-                box.Controls.Add(buttonRow);
+                box.Controls.Add(picture);
+                box.Controls.Add(label);
                 return box.ShowDialog();
             }
         }

@@ -65,7 +65,15 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
                 return;
             }
 
-            e.DrawBackground();
+            bool selected = (e.ItemState & ListViewItemStates.Selected) != 0;
+            if (selected)
+            {
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
+            }
+            else
+            {
+                e.DrawBackground();
+            }
             Rectangle bar = Rectangle.Inflate(e.Bounds, -2, -2);
             int filled = (int)(bar.Width * Math.Min(item.Torrent.PercentageFinished, 100) / 100);
             using (Brush brush = new SolidBrush(Color.FromName(Colors.ProgressBar)))
@@ -73,7 +81,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
                 e.Graphics.FillRectangle(brush, bar.X, bar.Y, filled, bar.Height);
             }
             e.Graphics.DrawRectangle(SystemPens.ControlDark, bar);
-            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, bar, this.ForeColor,
+            TextRenderer.DrawText(e.Graphics, e.SubItem.Text, this.Font, bar, selected ? SystemColors.HighlightText : this.ForeColor,
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
             base.OnDrawSubItem(e);
         }
