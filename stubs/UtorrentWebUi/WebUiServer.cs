@@ -57,39 +57,48 @@ namespace UtorrentWebUi
                     return;
                 }
 
-                using (HttpListenerResponse response = context.Response)
+                try
                 {
-                    var identity = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
-                    if (identity == null || identity.Name != _userName || identity.Password != _password)
-                    {
-                        response.StatusCode = 401;
-                        response.AddHeader("WWW-Authenticate", "Basic realm=\"uTorrent\"");
-                        continue;
-                    }
-                    if (!context.Request.Url.AbsolutePath.StartsWith("/gui", StringComparison.Ordinal))
-                    {
-                        response.StatusCode = 404;
-                        continue;
-                    }
+                    Respond(context);
+                }
+                catch (Exception exc)
+                {
+                    System.IO.File.AppendAllText("/tmp/webui.log", exc + "\n");
+                }
+            }
+        }
 
-                    string body;
-                    try
+        private void Respond(HttpListenerContext context)
+        {
+            using (HttpListenerResponse response = context.Response)
+            {
+                var identity = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
+                if (identity == null || identity.Name != _userName || identity.Password != _password)
+                {
+                    response.StatusCode = 401;
+                    response.AddHeader("WWW-Authenticate", "Basic realm=\"uTorrent\"");
+                    return;
+                }
+
+                string body = null;
+                try
+                {
+                    if (context.Request.Url.AbsolutePath.StartsWith("/gui", StringComparison.Ordinal))
                     {
                         body = Handle(context.Request);
                     }
-                    catch (Exception)
-                    {
-                        body = null;
-                    }
-                    if (body == null)
-                    {
-                        response.StatusCode = 400;
-                        continue;
-                    }
-                    byte[] bytes = Encoding.UTF8.GetBytes(body);
-                    response.ContentType = "text/plain; charset=utf-8";
-                    response.OutputStream.Write(bytes, 0, bytes.Length);
                 }
+                catch (Exception)
+                {
+                }
+                if (body == null)
+                {
+                    response.StatusCode = 400;
+                    return;
+                }
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                response.ContentType = "text/plain; charset=utf-8";
+                response.OutputStream.Write(bytes, 0, bytes.Length);
             }
         }
 
