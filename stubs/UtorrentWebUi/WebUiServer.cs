@@ -9,7 +9,6 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
 
@@ -32,7 +31,7 @@ namespace UtorrentWebUi
             _listener.AuthenticationSchemes = AuthenticationSchemes.Basic;
             _listener.Realm = "uTorrent";
             _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            _listener.BeginGetContext(Serve, null);
             Url = new Uri(string.Format("http://127.0.0.1:{0}/gui/", port));
         }
 
@@ -43,27 +42,28 @@ namespace UtorrentWebUi
             _listener.Close();
         }
 
-        private void Serve()
+        private void Serve(IAsyncResult result)
         {
-            while (_listener.IsListening)
+            HttpListenerContext context;
+            try
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
+                context = _listener.EndGetContext(result);
+                _listener.BeginGetContext(Serve, null);
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
+            lock (_torrents)
+            {
                 try
                 {
                     Respond(context);
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
-                    System.IO.File.AppendAllText("/tmp/webui.log", exc + "\n");
+                    // The client went away before its answer was written.
                 }
             }
         }
@@ -72,6 +72,7 @@ namespace UtorrentWebUi
         {
             using (HttpListenerResponse response = context.Response)
             {
+                response.KeepAlive = false;
                 var identity = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
                 if (identity == null || identity.Name != _userName || identity.Password != _password)
                 {
