@@ -22,8 +22,6 @@ namespace Tests
 
         public StandIn()
         {
-            // The tab's calls block pool threads on requests to this in-process server.
-            ThreadPool.SetMinThreads(16, 16);
             Server = new WebUiServer(FreePort(), "admin", "secret");
             Manager = TorrentManager.CreateTorrentManager(Server.Url);
             Manager.SetCredentials("admin", "secret");

@@ -72,7 +72,6 @@ namespace UtorrentWebUi
         {
             using (HttpListenerResponse response = context.Response)
             {
-                response.KeepAlive = false;
                 var identity = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
                 if (identity == null || identity.Name != _userName || identity.Password != _password)
                 {
