@@ -107,7 +107,14 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
 
         private void picPaypal_Click(object sender, EventArgs e)
         {
-            Process.Start(Zalmetor.HomeServer.Utorrent.Controls.Text.PaypalUrl);
+            try
+            {
+                Process.Start(Zalmetor.HomeServer.Utorrent.Controls.Text.PaypalUrl);
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // No browser is registered to open the page.
+            }
         }
 
         #region Component Designer generated code
