@@ -264,18 +264,18 @@ namespace Tests
             Assert.Equal(90, _list.Columns[1].Width);
             Assert.True(_list.IsColumnVisible(1));
 
-            MethodInfo reordered = typeof(ListView).GetMethod("OnColumnReordered", BindingFlags.Instance | BindingFlags.NonPublic);
-            Func<int, int, bool> cancelled = (column, to) =>
+            MethodInfo reorder = typeof(ListView).GetMethod("ReorderColumn", BindingFlags.Instance | BindingFlags.NonPublic);
+            Func<int, int, bool> moved = (column, to) =>
             {
-                ColumnReorderedEventArgs e = new ColumnReorderedEventArgs(column, to, _list.Columns[column]);
-                reordered.Invoke(_list, new object[] { e });
-                return e.Cancel;
+                int before = _list.Columns[column].DisplayIndex;
+                reorder.Invoke(_list, new object[] { _list.Columns[column], to, true });
+                return _list.Columns[column].DisplayIndex != before;
             };
-            Assert.True(cancelled(0, 3));
-            Assert.True(cancelled(14, 3));
-            Assert.True(cancelled(2, 0));
-            Assert.True(cancelled(2, 14));
-            Assert.False(cancelled(2, 4));
+            Assert.False(moved(0, 3));
+            Assert.False(moved(14, 3));
+            Assert.False(moved(2, 0));
+            Assert.False(moved(2, 14));
+            Assert.True(moved(2, 4));
         }
     }
 }

@@ -167,7 +167,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
         {
         }
 
-		protected override void OnColumnReordered(ColumnReorderedEventArgs e)
+		private void TorrentListView_ColumnReordered(object sender, ColumnReorderedEventArgs e)
 		{			
 			int firstColumnIndex = 0; /* Treated as unsorted */
 			int lastClumnIndex = this.Columns.Count - 1; /* Reserved for the listview empty column */
@@ -178,7 +178,6 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
 			// to display position 14 is cancelled.
 			bool lastColumnBeingMoved = e.Header.Index == lastClumnIndex || (e.Header.Index != lastClumnIndex && e.NewDisplayIndex == lastClumnIndex);
 			e.Cancel = firstColumnBeingMoved || lastColumnBeingMoved;
-			base.OnColumnReordered(e);
 		}
 		#endregion
 
@@ -303,6 +302,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
             this.clmRemaining});
 			this.MultiSelect = true;
 			this.Sorting = System.Windows.Forms.SortOrder.Ascending;
+			this.ColumnReordered += new System.Windows.Forms.ColumnReorderedEventHandler(this.TorrentListView_ColumnReordered);
 			this.ResumeLayout(false);
 
 		}
