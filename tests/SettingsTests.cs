@@ -67,6 +67,13 @@ namespace Tests
             Assert.Equal("admin", config.TorrentManager.UserName);
             Assert.True(config.AutoRefreshEnabled);
             Assert.Equal(7, config.AutoRefreshInterval);
+
+            string file = Path.Combine(Application.StartupPath, Zalmetor.HomeServer.Utorrent.Controls.Text.ConfigFileName);
+            byte[] saved = File.ReadAllBytes(file);
+            Array.Resize(ref saved, saved.Length / 2);
+            File.WriteAllBytes(file, saved);
+            config.Load();
+            Assert.Equal(7, config.AutoRefreshInterval);
             config.AutoRefreshEnabled = false;
         }
 

@@ -165,7 +165,7 @@ namespace Zalmetor.Interop.Utorrent
 
                 sw.WriteLine("--{0}", boundary);
                 sw.WriteLine(@"Content-Disposition: form-data; name=""{0}""; filename=""{1}""", fieldName, file.FullName);
-                sw.WriteLine(@"Content-Type: text/plain{0}");
+                sw.WriteLine(@"Content-Type: text/plain");
                 sw.WriteLine();
                 
                 using (System.IO.Stream stream = file.Open(System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))

@@ -21,8 +21,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         static TabConfiguration()
         {
             Instance = new TabConfiguration();
-            // Runs on first use of the type, so Instance already holds the saved values. An
-            // exception thrown here surfaces as TypeInitializationException.
+            // Runs on first use of the type, so Instance already holds the saved values. A file
+            // that can't be read leaves the defaults.
             Instance.Load();
         }
 
@@ -116,9 +116,20 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
                 var formatter = new BinaryFormatter();            
                 using(Stream stream = info.Open(FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    // The result is discarded. The helper's constructor has already copied the
-                    // values into Instance.
-                    formatter.Deserialize(stream);     
+                    try
+                    {
+                        // The result is discarded. The helper's constructor has already copied the
+                        // values into Instance.
+                        formatter.Deserialize(stream);     
+                    }
+                    catch (SerializationException)
+                    {
+                        // A corrupt or truncated file keeps the current values.
+                    }
+                    catch (System.Reflection.TargetInvocationException)
+                    {
+                        // A file of another version fails in the helper's constructor.
+                    }
                 }                
             }
         }        

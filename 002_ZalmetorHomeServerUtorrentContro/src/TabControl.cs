@@ -58,6 +58,10 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
             if (disposing && (this.components != null)) {
                 this.components.Dispose();
             }
+            if (disposing) {
+                TabConfiguration.Instance.PropertyChanged -=
+                    new PropertyChangedEventHandler(Config_PropertyChanged);
+            }
             
             base.Dispose(disposing);
         }
@@ -461,8 +465,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         {
             InitializeComponent();
 
-            // The handler stays attached to the shared instance for the life of that instance, so
-            // the instance keeps this control reachable after Dispose.
+            // The handler stays attached to the shared instance until Dispose detaches it.
             TabConfiguration.Instance.PropertyChanged +=
                 new PropertyChangedEventHandler(Config_PropertyChanged);
         }

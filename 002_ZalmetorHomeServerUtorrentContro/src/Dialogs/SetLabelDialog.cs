@@ -43,6 +43,9 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.Dialogs
 		public SetLabelDialog()
 		{
 			InitializeComponent();
+			// The handle must exist before the labels are fetched, or InvokeRequired stays false
+			// on the worker thread.
+			this.CreateHandle();
 			this.InitAutoComplete();
 			this.Icon = Images.UtorrentIcon;
 			// DropDown rather than DropDownList, so a label that is not in the list can still be
