@@ -13,6 +13,7 @@ namespace Tests
 {
     public class SettingsTests : IDisposable
     {
+        private static readonly string ConfigFile = Path.Combine(Application.StartupPath, Zalmetor.HomeServer.Utorrent.Controls.Text.ConfigFileName);
         private readonly StandIn _standIn = new StandIn();
         private readonly Form _form = new Form();
         private readonly HomeServerTabExtender _tab = new HomeServerTabExtender(600, 300, null);
@@ -28,7 +29,7 @@ namespace Tests
         public void Dispose()
         {
             typeof(TabConfiguration).GetField("PropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(TabConfiguration.Instance, null);
-            File.Delete(Path.Combine(Application.StartupPath, Zalmetor.HomeServer.Utorrent.Controls.Text.ConfigFileName));
+            File.Delete(ConfigFile);
             _form.Dispose();
             _standIn.Dispose();
         }
@@ -68,10 +69,9 @@ namespace Tests
             Assert.True(config.AutoRefreshEnabled);
             Assert.Equal(7, config.AutoRefreshInterval);
 
-            string file = Path.Combine(Application.StartupPath, Zalmetor.HomeServer.Utorrent.Controls.Text.ConfigFileName);
-            byte[] saved = File.ReadAllBytes(file);
+            byte[] saved = File.ReadAllBytes(ConfigFile);
             Array.Resize(ref saved, saved.Length / 2);
-            File.WriteAllBytes(file, saved);
+            File.WriteAllBytes(ConfigFile, saved);
             config.Load();
             Assert.Equal(7, config.AutoRefreshInterval);
             config.AutoRefreshEnabled = false;
