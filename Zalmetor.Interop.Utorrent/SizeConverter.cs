@@ -4,7 +4,7 @@ namespace Zalmetor.Interop.Utorrent
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
 
-    #region TorrentSizeConverter
+    #region SizeConverter
 
     /// <summary>
     /// Contains the methods to convert file sizes to a readable string representation.

@@ -191,14 +191,12 @@ namespace Zalmetor.Interop.Utorrent
 
         private string ExecuteRequest(Implementation.Action action)
         {
-            string actionString = GetActionString(action);
-            return ExecuteRequest(actionString);
+            return ExecuteRequest(GetActionString(action));
         }
 
         private string ExecuteRequest(Implementation.Action action, params string[] parameters)
         {
-            string actionString = GetActionString(action, parameters);
-            return ExecuteRequest(actionString);
+            return ExecuteRequest(GetActionString(action, parameters));
         }
 
         /// <summary>
@@ -333,8 +331,7 @@ namespace Zalmetor.Interop.Utorrent
         /// <returns>A read-only wrapper of the list of the uTorrent's labels.</returns>
         public ReadOnlyLabelCollection GetLabels()
         {
-            ReadOnlyTorrentCollection result = List();
-            return result.Labels;
+            return List().Labels;
         }
 
         
@@ -373,8 +370,7 @@ namespace Zalmetor.Interop.Utorrent
             {
                 return null;
             }
-            ReadOnlyTorrentCollection torrents = List();
-            return torrents.Find(name);
+            return List().Find(name);
         }
 
         

@@ -89,10 +89,10 @@ namespace Zalmetor.Interop.Utorrent.Implementation
 
             foreach (FieldInfo field in fields)
             {
-                T libraryCommand = GetAttribute(field);
-                if (libraryCommand != null)
+                T fieldAttribute = GetAttribute(field);
+                if (fieldAttribute != null)
                 {
-                    IComparable<T> comparable = libraryCommand as IComparable<T>;
+                    IComparable<T> comparable = fieldAttribute as IComparable<T>;
                     if (comparable != null && comparable.CompareTo(attribute) == 0)
                     {
                         // Returns the first field whose attribute compares equal; duplicated

@@ -51,7 +51,7 @@ namespace Zalmetor.Interop.Utorrent.JsonConverters
                     break;
                 case FieldOrder.PercentageFinished:
                     // The server sends per-mille values; for example 575 becomes 57.5 percent.
-                    torrent.PercentageFinished = ((long)reader.Value) / Convert.ToDouble(10);
+                    torrent.PercentageFinished = (long)reader.Value / 10.0;
                     break;
                 case FieldOrder.DownloadedBytes:
                     torrent.DownloadedBytes = (long)reader.Value;
@@ -61,7 +61,7 @@ namespace Zalmetor.Interop.Utorrent.JsonConverters
                     break;
                 case FieldOrder.Ratio:
                     // Ratio arrives scaled by 1000; for example 1250 becomes 1.25.
-                    torrent.Ratio = ((long)reader.Value) / Convert.ToDouble(1000);
+                    torrent.Ratio = (long)reader.Value / 1000.0;
                     break;
                 case FieldOrder.UploadSpeed:
                     torrent.UploadSpeed = (long)reader.Value;
@@ -99,7 +99,7 @@ namespace Zalmetor.Interop.Utorrent.JsonConverters
                     break;
                 case FieldOrder.Availability:
                     // Availability is scaled by 65535; for example 65535 becomes 1.0.
-                    torrent.Availability = ((long)reader.Value) / Convert.ToDouble(65535);
+                    torrent.Availability = (long)reader.Value / 65535.0;
                     break;
                 case FieldOrder.Number:
                     torrent.Number = (long)reader.Value;
