@@ -75,7 +75,7 @@ namespace UtorrentWebUi
                 var identity = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
                 if (identity == null || identity.Name != _userName || identity.Password != _password)
                 {
-                    response.StatusCode = 401;
+                    response.StatusCode = (int)HttpStatusCode.Unauthorized;
                     response.AddHeader("WWW-Authenticate", "Basic realm=\"uTorrent\"");
                     return;
                 }
@@ -93,7 +93,7 @@ namespace UtorrentWebUi
                 }
                 if (body == null)
                 {
-                    response.StatusCode = 400;
+                    response.StatusCode = (int)HttpStatusCode.BadRequest;
                     return;
                 }
                 byte[] bytes = Encoding.UTF8.GetBytes(body);
