@@ -147,10 +147,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         {
             get
             {
-                var temp = ResourceManager.GetObject("Stop", resourceCulture);
-
-                return (global::System.Drawing.Bitmap)temp;
-                    
+                object obj = ResourceManager.GetObject("Stop", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
             }
         }
         

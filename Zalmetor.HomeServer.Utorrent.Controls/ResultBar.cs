@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.HomeServer.Controls;
 
-using WinFormsColor = System.Drawing.Color;
-
 namespace Zalmetor.HomeServer.Utorrent.Controls
 {
     /// <summary>
@@ -27,8 +25,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         /// These defaults match the DefaultValue attributes, so the designer does not store
         /// unchanged colors.
         /// </summary>
-        private WinFormsColor _clrSuccess = WinFormsColor.FromKnownColor(KnownColor.Lime);
-        private WinFormsColor _clrFailure = WinFormsColor.FromKnownColor(KnownColor.Red);
+        private Color _clrSuccess = Color.FromKnownColor(KnownColor.Lime);
+        private Color _clrFailure = Color.FromKnownColor(KnownColor.Red);
 
         #region Hide Inherited Properties
         /// <summary>
@@ -37,7 +35,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         /// <value>The color used to fill the bar</value>
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public new WinFormsColor FillColor                
+        public new Color FillColor                
         {
             get
             {
@@ -98,8 +96,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         /// <summary>
         /// Get or set the color indicating a successful command state
         /// </summary>
-        [DefaultValue(typeof(WinFormsColor), "Lime")]        
-        public WinFormsColor SuccessColor
+        [DefaultValue(typeof(Color), "Lime")]        
+        public Color SuccessColor
         {
             get
             {
@@ -115,8 +113,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         /// <summary>
         /// Get or set the color indicating a failed command state
         /// </summary>
-        [DefaultValue(typeof(WinFormsColor), "Red")]
-        public WinFormsColor FailureColor
+        [DefaultValue(typeof(Color), "Red")]
+        public Color FailureColor
         {
             get
             {

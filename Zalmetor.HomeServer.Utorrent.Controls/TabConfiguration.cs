@@ -94,8 +94,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         #region Configuration
         public void Save()
         {
-            string tmpConfigFile = Path.Combine(Application.StartupPath, Text.ConfigFileName);			
-            FileInfo info = new FileInfo(tmpConfigFile);
+            string configFile = Path.Combine(Application.StartupPath, Text.ConfigFileName);			
+            FileInfo info = new FileInfo(configFile);
 
             var formatter = new BinaryFormatter();
 
@@ -108,8 +108,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls
         }
         public void Load()
         {
-            string tmpConfigFile = Path.Combine(Application.StartupPath, Text.ConfigFileName);			
-            FileInfo info = new FileInfo(tmpConfigFile);
+            string configFile = Path.Combine(Application.StartupPath, Text.ConfigFileName);			
+            FileInfo info = new FileInfo(configFile);
 
             if(info.Exists)
             {

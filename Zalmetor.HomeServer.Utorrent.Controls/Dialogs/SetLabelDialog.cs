@@ -38,7 +38,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.Dialogs
 		}
 
 		/// <summary>
-		/// Default cosntructor
+		/// Default constructor
 		/// </summary>
 		public SetLabelDialog()
 		{
@@ -66,7 +66,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.Dialogs
 		}
 
 		/// <summary>
-		/// Initializea AutoComplete strings asynchronously
+		/// Initializes AutoComplete strings asynchronously
 		/// </summary>
 		/// <param name="labels"></param>
 		private void InitAutoComplete(ReadOnlyLabelCollection labels)

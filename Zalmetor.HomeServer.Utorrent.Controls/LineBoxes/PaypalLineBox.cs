@@ -4,7 +4,7 @@ using Zalmetor.HomeServer.Utorrent.Controls.Helpers;
 namespace Zalmetor.HomeServer.Utorrent.Controls.LineBoxes
 {
     /// <summary>
-    /// A spliter that is rendered as a horizontal or a vertical line for 
+    /// A splitter that is rendered as a horizontal or a vertical line for 
     /// <see cref="T:Microsoft.HomeServer.Controls.RestContent"/>.
     /// </summary>
     /// <seealso cref="T:Microsoft.HomeServer.Controls.LineBox"/>

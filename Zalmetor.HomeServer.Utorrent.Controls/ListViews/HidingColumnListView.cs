@@ -37,9 +37,9 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
         }
 
         /// <summary>
-        /// Hides the specified column. This is done because list veiw cannot have a column hidden.
+        /// Hides the specified column. This is done because list view cannot have a column hidden.
         /// </summary>        
-        /// <param name="column">Calumn to hide</param>
+        /// <param name="column">Column to hide</param>
         public void HideColumn(ColumnHeader column)
         {
             this.BeginUpdate();
@@ -50,7 +50,7 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
         }
 
         /// <summary>
-        /// Hides the specified column. This is done because list veiw cannot have a column hidden.
+        /// Hides the specified column. This is done because list view cannot have a column hidden.
         /// </summary>        
         /// <param name="columnIndex">Index of the column to hide</param>
         public void HideColumn(int columnIndex)
@@ -84,10 +84,10 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
         }
 
         /// <summary>
-        /// Returns true if the specified columns is visible
+        /// Returns true if the specified column is visible
         /// </summary>        
         /// <param name="columnIndex">Index of the column to check</param>
-        /// <returns>True if the specified columns is visible, otherwise False</returns>
+        /// <returns>True if the specified column is visible, otherwise False</returns>
         public bool IsColumnVisible(int columnIndex)
         {
             // Indexes outside the column range are reported as not visible.
@@ -95,10 +95,10 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
         }
 
         /// <summary>
-        /// Returns true if the specified columns is visible
+        /// Returns true if the specified column is visible
         /// </summary>        
         /// <param name="column">Column to check</param>
-        /// <returns>True if the specified columns is visible, otherwise False</returns>
+        /// <returns>True if the specified column is visible, otherwise False</returns>
         public bool IsColumnVisible(ColumnHeader column)
         {
             if (column == null)
@@ -109,14 +109,14 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
             return this.Columns.Contains(column) && IsColumnVisible(column.Index);
         }
 
-        private void header_BeforeResizeColumn(object sender, ColumnResizingEventArgs e)
+        private void header_ColumnResizing(object sender, ColumnResizingEventArgs e)
         {
             // Blocks dragging a hidden column's zero-width edge open. Otherwise the column would
             // reappear while still recorded as hidden.
             e.Cancel = _hiddenColumns.ContainsKey(e.ColumnIndex);
         }
 
-        private void header_BeforeHeaderContextMenuPopup(object sender, EventArgs e)
+        private void header_ContextMenuOpening(object sender, EventArgs e)
         {            
             // The menu is rebuilt on every popup so the check marks match the current columns and
             // their visibility.
@@ -177,8 +177,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
             // 
             this.header.ContextMenu = this.mnuContext;
             this.header.ListView = this;
-            this.header.ContextMenuOpening += new System.EventHandler(this.header_BeforeHeaderContextMenuPopup);
-            this.header.ColumnResizing += new System.EventHandler<Zalmetor.HomeServer.Utorrent.Controls.ColumnResizingEventArgs>(this.header_BeforeResizeColumn);
+            this.header.ContextMenuOpening += new System.EventHandler(this.header_ContextMenuOpening);
+            this.header.ColumnResizing += new System.EventHandler<Zalmetor.HomeServer.Utorrent.Controls.ColumnResizingEventArgs>(this.header_ColumnResizing);
             this.ResumeLayout(false);
 
         }

@@ -130,8 +130,8 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
 
 				foreach (ITorrent torrent in torrents)
 				{
-					TorrentListViewItem lvTrt = new TorrentListViewItem(torrent);
-					this.Items.Add(lvTrt);
+					TorrentListViewItem item = new TorrentListViewItem(torrent);
+					this.Items.Add(item);
 				}
 			}
 			finally
@@ -170,13 +170,13 @@ namespace Zalmetor.HomeServer.Utorrent.Controls.ListViews
 		private void TorrentListView_ColumnReordered(object sender, ColumnReorderedEventArgs e)
 		{			
 			int firstColumnIndex = 0; /* Treated as unsorted */
-			int lastClumnIndex = this.Columns.Count - 1; /* Reserved for the listview empty column */
+			int lastColumnIndex = this.Columns.Count - 1; /* Reserved for the listview empty column */
 
 			// Any move of the first column, or any drop into display position 0, is cancelled.
 			bool firstColumnBeingMoved = e.Header.Index == firstColumnIndex || (e.Header.Index != firstColumnIndex && e.NewDisplayIndex == firstColumnIndex);
 			// The same rule applies to the last column. With 15 columns, dragging Status (index 1)
 			// to display position 14 is cancelled.
-			bool lastColumnBeingMoved = e.Header.Index == lastClumnIndex || (e.Header.Index != lastClumnIndex && e.NewDisplayIndex == lastClumnIndex);
+			bool lastColumnBeingMoved = e.Header.Index == lastColumnIndex || (e.Header.Index != lastColumnIndex && e.NewDisplayIndex == lastColumnIndex);
 			e.Cancel = firstColumnBeingMoved || lastColumnBeingMoved;
 		}
 		#endregion

@@ -5,7 +5,7 @@ namespace Zalmetor.Interop.Utorrent.Implementation
     #region ActionCommandAttribute
 
     /// <summary>
-    /// Represents a command, that may executed on the uTorrent's WebUI API.
+    /// Represents a command that may be executed on the uTorrent's WebUI API.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     internal sealed class ActionCommandAttribute : Attribute
